@@ -1,0 +1,8 @@
+/// <summary>
+/// Kind of unit a spawn point produces.
+/// </summary>
+public enum SPAWNPOINTTYPE
+{
+	TOWNSFOLK,
+	SOMETHINGELSE
+}
