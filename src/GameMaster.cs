@@ -2,12 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum SPAWNPOINTTYPE
-{
-	TOWNSFOLK,
-	ENDING
-}
-
 public class GameMaster : MonoBehaviour
 {
 

@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public interface IClickableObject
-{
-	bool ClickedOn(int mode = 0);
-}
-
 public class PlayerInput : MonoBehaviour
 {
 	/// <summary>

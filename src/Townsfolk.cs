@@ -2,16 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AI_STATE
-{
-	ON_THE_ROAD,
-	WANDERING,
-	IN_CASTLE,
-	FIGHTING_DRAGON,
-	DEAD,
-	DESPAWNING
-}
-
 public class Townsfolk : MonoBehaviour, ILurable
 {
 	public string characterType;
