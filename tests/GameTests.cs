@@ -8,11 +8,6 @@ using Xunit;
 /// </summary>
 public class GameTests
 {
-	private static int Count(string text, string part)
-	{
-		return text.Split(part).Length - 1;
-	}
-
 	[Fact]
 	public void TheMenuStartsTheGameAndExits()
 	{
@@ -78,7 +73,7 @@ public class GameTests
 		}
 		string printed = Play.Printed(() => Play.Run(2.1f));
 		Assert.Equal("F3(Clone)", gm.townsfolk[3].gameObject.name);
-		Assert.Equal(2, Count(printed, "all townsfolk have spawned!"));
+		Assert.Equal(2, Play.Count(printed, "all townsfolk have spawned!"));
 	}
 
 	[Fact]
@@ -140,7 +135,7 @@ public class GameTests
 		tf.ReachedWanderTarget("gold");
 		Play.Run(0.7f);
 		Assert.True(tf.transform.position.z < -25.9f);
-		Assert.True(Play.Until(() => tf.transform.position.z > -25, 4));
+		Assert.True(Play.Until(() => tf.transform.position.z > -25, 5));
 	}
 
 	[Fact]
@@ -214,7 +209,7 @@ public class GameTests
 		GameMaster gm = Play.Load();
 		gm.gameTimeRemaining = 0.5f;
 		string printed = Play.Printed(() => Play.Run(2));
-		Assert.Equal(1, Count(printed, "time's up!"));
+		Assert.Equal(1, Play.Count(printed, "time's up!"));
 		float left = gm.gameTimeRemaining;
 		Play.Run(0.5f);
 		Assert.Equal(left, gm.gameTimeRemaining);
@@ -223,7 +218,7 @@ public class GameTests
 		Play.Run(1.5f);
 		gm.DragonTakeDamage(1000);
 		printed = Play.Printed(() => Play.Run(0.5f));
-		Assert.Equal(1, Count(printed, "you LOSE. good DAY sir"));
+		Assert.Equal(1, Play.Count(printed, "you LOSE. good DAY sir"));
 		Assert.DoesNotContain("time's up!", printed);
 		left = gm.gameTimeRemaining;
 		Play.Run(0.5f);

@@ -83,6 +83,11 @@ public static class Play
 		return output.ToString();
 	}
 
+	public static int Count(string text, string part)
+	{
+		return text.Split(part).Length - 1;
+	}
+
 	public static T[] All<T>() where T : UnityEngine.Object
 	{
 		return UnityEngine.Object.FindObjectsOfType<T>();
