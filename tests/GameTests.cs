@@ -86,12 +86,12 @@ public class GameTests
 		Pathpoint end = GameScene.Point<Pathpoint>("End", new Vector3(-30, 0, -25), null);
 		Play.Run(0.1f);
 		Pathpoint road1 = gm.firstPathpoint.nextPathpoint;
-		passer.SetPathPoint(road1.nextPathpoint);
+		passer.SetPathPoint(road1.nextPathpoint.nextPathpoint);
 		stayer.SetPathPoint(end);
 		Assert.True(Play.Until(() => walker.nextPathpoint != gm.firstPathpoint, 5));
 		Assert.Same(road1, walker.nextPathpoint);
 		Assert.True(Play.Until(() => passer.transform.position.x > -9, 5));
-		Assert.Same(road1.nextPathpoint, passer.nextPathpoint);
+		Assert.Same(road1.nextPathpoint.nextPathpoint, passer.nextPathpoint);
 		Assert.Same(end, stayer.nextPathpoint);
 		Assert.Equal(-25, stayer.transform.position.z, 3);
 	}
