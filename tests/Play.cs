@@ -49,10 +49,7 @@ public static class Play
 
 	public static void Run(float seconds)
 	{
-		for (int i = (int)Math.Round(seconds / Program.FrameTime); i > 0; i--)
-		{
-			Engine.RunFrame(Program.FrameTime);
-		}
+		Program.Command(FormattableString.Invariant($"wait {seconds}"));
 	}
 
 	/// <summary>

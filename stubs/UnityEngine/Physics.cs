@@ -62,17 +62,21 @@ namespace UnityEngine
 				int axis = 0;
 				for (int i = 0; i < 3 && near <= far; i++)
 				{
-					float t1 = (box.min[i] - ray.origin[i]) / ray.direction[i];
-					float t2 = (box.max[i] - ray.origin[i]) / ray.direction[i];
-					if (t1 > t2)
-					{
-						(t1, t2) = (t2, t1);
-					}
+					float t1, t2;
 					if (ray.direction[i] == 0)
 					{
 						bool inside = ray.origin[i] >= box.min[i] && ray.origin[i] <= box.max[i];
 						t1 = inside ? float.MinValue : float.MaxValue;
 						t2 = inside ? float.MaxValue : float.MinValue;
+					}
+					else
+					{
+						t1 = (box.min[i] - ray.origin[i]) / ray.direction[i];
+						t2 = (box.max[i] - ray.origin[i]) / ray.direction[i];
+						if (t1 > t2)
+						{
+							(t1, t2) = (t2, t1);
+						}
 					}
 					if (t1 > near)
 					{
