@@ -77,6 +77,7 @@ public class PlayerInput : MonoBehaviour
 
 		if(Input.GetMouseButtonDown(0))
 		{
+			objectInFocus = null;
 			if (Physics.Raycast(cameraRay, out hitInfo))
 			{
 				if (hitInfo.rigidbody != null)
@@ -111,6 +112,7 @@ public class PlayerInput : MonoBehaviour
 		{
 			waveMotionTimer = 0;
 			waveMotionCount = 0;
+			waveMotionHitPositions.Clear();
 		}
 		if(waveCooldownTimer > 0)
 		{
@@ -244,7 +246,7 @@ public class PlayerInput : MonoBehaviour
 			// The cursor wobble is the raw Mouse X axis scaled by 50.
 			ui.WaveCursor(mouseUpDown * 50);
 		}
-		if(waveMotionCount >= 5)
+		if(waveMotionCount >= 5 && waveMotionHitPositions.Count > 1)
 		{
 			// The first recorded point is dropped, and the rest are averaged to place the wave
 			// effect.

@@ -7,9 +7,15 @@ using Xunit;
 /// </summary>
 public class PlayerTests
 {
-	public class Probe : PlaceableTrap
+	public class Probe : PlaceableTrap, IWaver
 	{
 		public int activated;
+		public Vector3 waved;
+
+		public void WaveEffect(Vector3 atPosition)
+		{
+			waved = atPosition;
+		}
 
 		protected override void Activate()
 		{
@@ -155,6 +161,16 @@ public class PlayerTests
 		Assert.True(Play.Until(() => fan.transform.position.z < -24, 8));
 		Play.Do("down 1");
 		Assert.Null(input.activeWaver);
+
+		// The wave lands on the average of its hit points but the first: past the screen's edge
+		// rays hit nothing, and a wave dropped halfway leaves no points behind.
+		Probe waver = Play.Place<Probe>(GameScene.Item<Probe>("Probe", new Vector3(2, 2, 2)), 0, -20);
+		Play.Do("mouse 400 100", "down 0", "up 0", "wait 0.5");
+		Play.Do("mouse 900 200", "mouse 860 200", "mouse 900 200", "mouse 860 200", "mouse 900 200", "mouse 760 200", "mouse 790 200");
+		Assert.Equal("(39.0, 0.0, -10.0)", waver.waved.ToString());
+		Play.Do("wait 0.5", "mouse 40 580", "mouse 80 580", "down 1", "up 1", "mouse 400 100", "down 0", "up 0");
+		Play.Do("mouse 740 50", "mouse 700 50", "mouse 740 50", "mouse 700 50");
+		Assert.Equal("(32.0, 0.0, -25.0)", waver.waved.ToString());
 	}
 
 	[Fact]
@@ -167,6 +183,7 @@ public class PlayerTests
 		Play.Do("down 0", "mouse 400 100", "up 0", "mouse 400 200", "down 1", "up 1");
 		Play.Do("BuyItem 0", "down 0", "up 0", "down 1", "up 1");
 		Play.Do("GatherGold", "down 0", "up 0", "down 1", "up 1");
+		Play.Do("mouse 400 420", "down 0", "mouse 400 200", "up 0");
 		Assert.Equal(1, probe.activated);
 	}
 }
