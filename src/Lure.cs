@@ -7,7 +7,7 @@ using System;
 [Serializable]
 public struct Lure {
 	//just a struct to hold info about each lure.
-	//for convenience, it has all public schmebers.
+	//for convenience, it has all public members.
 	
 	public string lureType;
 	public float lureStrength;
