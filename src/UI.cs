@@ -11,7 +11,7 @@ public class UI : MonoBehaviour {
     float cursorTargetZrot, cursorZrot;
 
     int lastPrice;
-    bool buyan, goldan;
+    bool buying, gatheringGold;
     protected AudioSource audio;
     public AudioClip buttonclick, error;
     void Start() {
@@ -40,7 +40,7 @@ public class UI : MonoBehaviour {
 
     public void BuyItem(int which) {
         // Refused while a purchase or gold gathering is pending; CancelBuying clears both flags.
-        if (GameMaster.instance.goldTreasury >= prices[which] && !buyan && !goldan) {
+        if (GameMaster.instance.goldTreasury >= prices[which] && !buying && !gatheringGold) {
             PlayerInput.instance.placingItem = items[which];
 
             GameMaster.instance.goldTreasury -= prices[which];
@@ -54,7 +54,7 @@ public class UI : MonoBehaviour {
 
             audio.clip = buttonclick;
             audio.Play();
-            buyan = true;
+            buying = true;
         } else {
             audio.clip = error;
             audio.Play();
@@ -71,13 +71,13 @@ public class UI : MonoBehaviour {
 
         lastPrice = 0;
 
-        buyan = false;
-        goldan = false;
+        buying = false;
+        gatheringGold = false;
     }
 
     public void GatherGold() {
         // Only a pending purchase blocks this, so gold can be gathered repeatedly into one hand.
-        if (GameMaster.instance.goldTreasury >= prices[2] && !buyan) {
+        if (GameMaster.instance.goldTreasury >= prices[2] && !buying) {
             PlayerInput.instance.goldInHand += prices[2];
             PlayerInput.instance.placingItem = items[2];
 
@@ -90,7 +90,7 @@ public class UI : MonoBehaviour {
             audio.clip = buttonclick;
             audio.Play();
 
-            goldan = true;
+            gatheringGold = true;
         } else {
             audio.clip = error;
             audio.Play();
