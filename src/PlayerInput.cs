@@ -162,10 +162,10 @@ public class PlayerInput : MonoBehaviour
 			if (placingItem != null && button == 0 && objectUnderCursor != null && objectUnderCursor.tag == "Floor")
 			{
 				// Traps sit at height 0.1, whatever the y of the hit.
-				Vector3 snaptoDebug = new Vector3(currentWorldHit.x, 0.1f, currentWorldHit.z);
-				GameObject trapSpawned = (GameObject)Instantiate(placingItem, snaptoDebug, Quaternion.identity, trapParent);
+				Vector3 snappedPosition = new Vector3(currentWorldHit.x, 0.1f, currentWorldHit.z);
+				GameObject trapSpawned = (GameObject)Instantiate(placingItem, snappedPosition, Quaternion.identity, trapParent);
 				PlaceableTrap t = trapSpawned.GetComponent<PlaceableTrap>();
-				print("trap spawned at: " + snaptoDebug);
+				print("trap spawned at: " + snappedPosition);
 				if (t != null)
 				{
 					audio.clip = buildThing;
@@ -193,7 +193,7 @@ public class PlayerInput : MonoBehaviour
 
 	private void Waving()
 	{
-		float mouseUpDown = Input.GetAxis("Mouse X");
+		float mouseMoveX = Input.GetAxis("Mouse X");
 		if(waveMotionTimer > 0)
 		{
 			waveMotionTimer -= Time.deltaTime;
@@ -207,10 +207,10 @@ public class PlayerInput : MonoBehaviour
 		// reaches 5.
 		if(waveMotionCount > 0)
 		{
-			if ((mouseUpDown > 0 && waveLastDirection < 0 && Input.mousePosition.x > (waveLastX + waveDistance)) ||
-				(mouseUpDown < 0 && waveLastDirection > 0 && Input.mousePosition.x < (waveLastX - waveDistance)))
+			if ((mouseMoveX > 0 && waveLastDirection < 0 && Input.mousePosition.x > (waveLastX + waveDistance)) ||
+				(mouseMoveX < 0 && waveLastDirection > 0 && Input.mousePosition.x < (waveLastX - waveDistance)))
 			{
-				waveLastDirection = mouseUpDown;
+				waveLastDirection = mouseMoveX;
 				waveLastX = Input.mousePosition.x;
 				waveMotionTimer = waveMotionMaxTime;
 				waveMotionCount++;
@@ -225,9 +225,9 @@ public class PlayerInput : MonoBehaviour
 				}
 			}
 		}
-		else if((mouseUpDown > 0 && waveLastDirection < 0) || (mouseUpDown < 0 && waveLastDirection > 0))
+		else if((mouseMoveX > 0 && waveLastDirection < 0) || (mouseMoveX < 0 && waveLastDirection > 0))
 		{
-			waveLastDirection = mouseUpDown;
+			waveLastDirection = mouseMoveX;
 			waveLastX = Input.mousePosition.x;
 			waveMotionTimer = waveMotionMaxTime;
 			waveMotionCount++;
@@ -244,7 +244,7 @@ public class PlayerInput : MonoBehaviour
 		if(waveMotionCount > 0)
 		{
 			// The cursor wobble is the raw Mouse X axis scaled by 50.
-			ui.WaveCursor(mouseUpDown * 50);
+			ui.WaveCursor(mouseMoveX * 50);
 		}
 		if(waveMotionCount >= 5 && waveMotionHitPositions.Count > 1)
 		{
