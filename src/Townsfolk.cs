@@ -136,7 +136,7 @@ public class Townsfolk : MonoBehaviour, ILurable
 	{
 		bool getLured = false;
 
-		float willpowerRangeFactor = (float)UnityEngine.Random.Range(willpowerRange.x, willpowerRange.y);
+		float willpowerRangeFactor = UnityEngine.Random.Range(willpowerRange.x, willpowerRange.y);
 		float effectiveWillpower = willpower * willpowerRangeFactor;
 
 		for(int i = 0; i < lurePreferences.Count; i++)
